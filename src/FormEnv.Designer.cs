@@ -61,7 +61,7 @@ namespace DordeTor
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FormEnv";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "提示信息";
             this.ResumeLayout(false);
 

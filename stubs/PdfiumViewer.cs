@@ -1,8 +1,11 @@
-// 替身（stand-in）：PdfiumViewer 中 FormMain 用到的成员，交给 PDFium（NuGet 包 bblanchon.PDFium.Linux）。
+// 替身（stand-in）：PdfiumViewer 中 FormMain 用到的成员，交给 PDFium（NuGet 包 bblanchon.PDFium.Linux 的 libpdfium.so）。
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Drawing.Printing;
+using System.IO;
+using System.Runtime.InteropServices;
 
 namespace PdfiumViewer
 {
@@ -10,25 +13,92 @@ namespace PdfiumViewer
 
     public class PdfDocument : IDisposable
     {
+        private const int FPDFBitmap_BGRA = 4;
+        private const int FPDF_ANNOT = 0x01;
+        private const int FPDF_PRINTING = 0x800;
+
+        [DllImport("pdfium")] private static extern void FPDF_InitLibrary();
+        [DllImport("pdfium")] private static extern IntPtr FPDF_LoadDocument(string filePath, string password);
+        [DllImport("pdfium")] private static extern void FPDF_CloseDocument(IntPtr document);
+        [DllImport("pdfium")] private static extern int FPDF_GetPageCount(IntPtr document);
+        [DllImport("pdfium")] private static extern int FPDF_GetPageSizeByIndex(IntPtr document, int pageIndex, out double width, out double height);
+        [DllImport("pdfium")] private static extern IntPtr FPDF_LoadPage(IntPtr document, int pageIndex);
+        [DllImport("pdfium")] private static extern void FPDF_ClosePage(IntPtr page);
+        [DllImport("pdfium")] private static extern IntPtr FPDFBitmap_CreateEx(int width, int height, int format, IntPtr firstScan, int stride);
+        [DllImport("pdfium")] private static extern void FPDFBitmap_FillRect(IntPtr bitmap, int left, int top, int width, int height, uint color);
+        [DllImport("pdfium")] private static extern void FPDFBitmap_Destroy(IntPtr bitmap);
+        [DllImport("pdfium")] private static extern void FPDF_RenderPageBitmap(IntPtr bitmap, IntPtr page, int startX, int startY, int sizeX, int sizeY, int rotate, int flags);
+
+        private IntPtr mDocument;
+
+        static PdfDocument()
+        {
+            FPDF_InitLibrary();
+        }
+
+        private PdfDocument(IntPtr document)
+        {
+            mDocument = document;
+            PageCount = FPDF_GetPageCount(document);
+            PageSizes = new List<SizeF>();
+            for (int i = 0; i < PageCount; i++)
+            {
+                double width, height;
+                FPDF_GetPageSizeByIndex(document, i, out width, out height);
+                PageSizes.Add(new SizeF((float)width, (float)height));
+            }
+        }
+
         public static PdfDocument Load(string path)
         {
-            throw new NotSupportedException("PDF 在下一步加入");
+            IntPtr document = FPDF_LoadDocument(path, null);
+            if (document == IntPtr.Zero)
+            {
+                throw new IOException("PDFium 无法打开 " + path);
+            }
+            return new PdfDocument(document);
         }
 
         public int PageCount { get; private set; }
+
+        /// <summary>
+        /// 各页大小，单位：点（1/72 英寸）
+        /// </summary>
         public IList<SizeF> PageSizes { get; private set; }
 
+        /// <summary>
+        /// 把一页画进 bounds；位图按 bounds 的 dpiX/96、dpiY/96 倍像素渲染
+        /// </summary>
         public void Render(int page, Graphics graphics, float dpiX, float dpiY, Rectangle bounds, bool forPrinting)
         {
+            int width = (int)(bounds.Width * dpiX / 96f);
+            int height = (int)(bounds.Height * dpiY / 96f);
+            using (Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb))
+            {
+                BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+                IntPtr pdfBitmap = FPDFBitmap_CreateEx(width, height, FPDFBitmap_BGRA, data.Scan0, data.Stride);
+                FPDFBitmap_FillRect(pdfBitmap, 0, 0, width, height, 0xFFFFFFFF);
+                IntPtr pdfPage = FPDF_LoadPage(mDocument, page);
+                FPDF_RenderPageBitmap(pdfBitmap, pdfPage, 0, 0, width, height, 0, forPrinting ? FPDF_ANNOT | FPDF_PRINTING : FPDF_ANNOT);
+                FPDF_ClosePage(pdfPage);
+                FPDFBitmap_Destroy(pdfBitmap);
+                bitmap.UnlockBits(data);
+                graphics.DrawImage(bitmap, bounds);
+            }
         }
 
         public PrintDocument CreatePrintDocument(PdfPrintMode printMode)
         {
-            return null;
+            throw new NotSupportedException("打印到打印机在下一步加入");
         }
 
         public void Dispose()
         {
+            if (mDocument != IntPtr.Zero)
+            {
+                FPDF_CloseDocument(mDocument);
+                mDocument = IntPtr.Zero;
+            }
         }
     }
 }

@@ -1,6 +1,9 @@
 using DordeTor;
 using Microsoft.Web.WebView2.WinForms;
+using PdfiumViewer;
 using System;
+using System.Drawing;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -34,6 +37,53 @@ namespace DordeTor.Tests
         private static WebView2 CloudView()
         {
             return mForm == null || !mForm.IsHandleCreated ? null : (WebView2)mForm.Invoke(new Func<Control>(() => mForm.Controls["webView2Cloud"]));
+        }
+
+        // 扮演网页：通过 csobj 发送打印消息
+        private static bool Print(string printerName, string html, string fields)
+        {
+            StartedForm();
+            ScriptCallbackObject csobj = (ScriptCallbackObject)CloudView().CoreWebView2.HostObjects["csobj"];
+            return csobj.PrintALabel("{\"action\":\"print\",\"taskId\":7,\"htmlString\":\"" + html + "\",\"printerName\":\"" + printerName + "\"," + fields + "}");
+        }
+
+        [Fact]
+        public void PdfPrinterSavesPdfOfLabelSize()
+        {
+            // 依次：数字；横放（orientation 1）宽高互换；字符串且缺 orientation 与数字、orientation 0 相同
+            string[] fields = { "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":0", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":1", "\"copies\":\"1\",\"pageWidth\":\"80\",\"pageHeight\":\"40\"" };
+            SizeF[] sizes = { new SizeF(226.8f, 113.4f), new SizeF(113.4f, 226.8f), new SizeF(226.8f, 113.4f) };
+            for (int i = 0; i < fields.Length; i++)
+            {
+                Assert.True(Print(ProjectConfig.ValdalioPrintToPDF, "<p>云标 001</p>", fields[i]));
+                using (PdfDocument pdf = PdfDocument.Load(Path.Combine(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO.pdf")))
+                {
+                    Assert.Equal(1, pdf.PageCount);
+                    Assert.InRange(pdf.PageSizes[0].Width, sizes[i].Width - 1, sizes[i].Width + 1);
+                    Assert.InRange(pdf.PageSizes[0].Height, sizes[i].Height - 1, sizes[i].Height + 1);
+                }
+            }
+        }
+
+        [Fact]
+        public void ImagePrinterWritesPngOfEachPage()
+        {
+            foreach (string old in Directory.GetFiles(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO_*.png"))
+            {
+                File.Delete(old);
+            }
+            Assert.True(Print(ProjectConfig.ValdalioPrintToImage, "<p style='page-break-after:always'>1</p><p>2</p>", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40"));
+            string[] pngs = Directory.GetFiles(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO_*.png");
+            Assert.Equal(2, pngs.Length);
+            foreach (string png in pngs)
+            {
+                using (Image image = Image.FromFile(png))
+                {
+                    // 80 × 40 mm 每英寸 609.6 像素：1920 × 960
+                    Assert.InRange(image.Width, 1915, 1925);
+                    Assert.InRange(image.Height, 955, 965);
+                }
+            }
         }
 
         [Fact]

@@ -1,6 +1,10 @@
 // 替身（stand-in）：Microsoft.Web.WebView2.Core 中 FormMain 用到的类型。
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace Microsoft.Web.WebView2.Core
@@ -59,9 +63,16 @@ namespace Microsoft.Web.WebView2.Core
 
     public class CoreWebView2Environment
     {
+        // 打印由 Debian 的 chromium 完成；没有它就是无法打印的运行环境
+        internal const string CHROMIUM = "/usr/bin/chromium";
+
         public CoreWebView2PrintSettings CreatePrintSettings()
         {
-            throw new NotSupportedException("打印在下一步加入");
+            if (!File.Exists(CHROMIUM))
+            {
+                throw new InvalidOperationException(CHROMIUM + " 未安装，无法打印");
+            }
+            return new CoreWebView2PrintSettings();
         }
     }
 
@@ -95,9 +106,31 @@ namespace Microsoft.Web.WebView2.Core
             return Task.FromResult(Guid.NewGuid().ToString());
         }
 
+        /// <summary>
+        /// 把文档的副本交给 chromium 打印成 PDF；纸张大小和页边距（英寸）以 @page 规则写进副本
+        /// </summary>
         public Task<bool> PrintToPdfAsync(string resultFilePath, CoreWebView2PrintSettings printSettings)
         {
-            throw new NotSupportedException("打印在下一步加入");
+            string page = string.Format(CultureInfo.InvariantCulture, "<style>@page {{ size: {0}in {1}in; margin: {2}in {3}in {4}in {5}in; }}</style>",
+                printSettings.PageWidth, printSettings.PageHeight, printSettings.MarginTop, printSettings.MarginRight, printSettings.MarginBottom, printSettings.MarginLeft);
+            string document = mDocument + page;
+            return Task.Run(() =>
+            {
+                string folder = Path.Combine(Path.GetTempPath(), "webview2_" + Guid.NewGuid().ToString("N"));
+                string copy = Path.Combine(folder, "document.html");
+                Directory.CreateDirectory(Path.Combine(folder, "profile"));
+                File.WriteAllText(copy, document, Encoding.UTF8);
+                ProcessStartInfo psi = new ProcessStartInfo(CoreWebView2Environment.CHROMIUM,
+                    "--headless --no-sandbox --disable-gpu --disable-quic --no-first-run --disable-background-networking --disable-component-update --disable-sync"
+                    + " \"--user-data-dir=" + Path.Combine(folder, "profile") + "\" --no-pdf-header-footer \"--print-to-pdf=" + resultFilePath + "\" \"" + copy + "\"");
+                psi.UseShellExecute = false;
+                using (Process chromium = Process.Start(psi))
+                {
+                    chromium.WaitForExit();
+                }
+                Directory.Delete(folder, true);
+                return File.Exists(resultFilePath);
+            });
         }
 
         public Task<CoreWebView2PrintStatus> PrintAsync(CoreWebView2PrintSettings printSettings)
