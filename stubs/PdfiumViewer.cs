@@ -87,9 +87,27 @@ namespace PdfiumViewer
             }
         }
 
+        /// <summary>
+        /// 逐页打印的 PrintDocument：每页按比例缩进页边距以内（ShrinkToMargin），以 300 dpi 渲染
+        /// </summary>
         public PrintDocument CreatePrintDocument(PdfPrintMode printMode)
         {
-            throw new NotSupportedException("打印到打印机在下一步加入");
+            // Mono 缓存打印机设置后，再建的 PrintDocument 默认纸张总是 A4；先列一次打印机清掉缓存，读到打印机真正的默认纸张
+            int printers = PrinterSettings.InstalledPrinters.Count;
+            PrintDocument printDocument = new PrintDocument();
+            int page = 0;
+            printDocument.BeginPrint += (sender, e) => page = 0;
+            printDocument.PrintPage += (sender, e) =>
+            {
+                // 页边距（默认各 1 英寸）在标签纸上留不下地方时，缩进整张纸
+                Rectangle area = e.MarginBounds.Width > 0 && e.MarginBounds.Height > 0 ? e.MarginBounds : e.PageBounds;
+                float scale = Math.Min(area.Width / (PageSizes[page].Width / 72f * 100f), area.Height / (PageSizes[page].Height / 72f * 100f));
+                Size size = new Size((int)(PageSizes[page].Width / 72f * 100f * scale), (int)(PageSizes[page].Height / 72f * 100f * scale));
+                Render(page, e.Graphics, 288f, 288f, new Rectangle(area.Location, size), true);
+                page++;
+                e.HasMorePages = page < PageCount;
+            };
+            return printDocument;
         }
 
         public void Dispose()

@@ -1,5 +1,5 @@
-// 替身（stand-in）：RawPrint，把文件原样交给打印机。
-using System;
+// 替身（stand-in）：RawPrint，把文件原样交给打印机：CUPS 的 lp -o raw。
+using System.Diagnostics;
 
 namespace RawPrint
 {
@@ -10,9 +10,17 @@ namespace RawPrint
 
     public class Printer : IPrinter
     {
+        /// <summary>
+        /// 文件原样排进打印机的队列；paused 时任务挂起（lp -H hold）
+        /// </summary>
         public void PrintRawFile(string printer, string path, bool paused)
         {
-            throw new NotSupportedException("原样打印在下一步加入");
+            ProcessStartInfo psi = new ProcessStartInfo("lp", "-d \"" + printer + "\" -o raw" + (paused ? " -H hold" : "") + " \"" + path + "\"");
+            psi.UseShellExecute = false;
+            using (Process lp = Process.Start(psi))
+            {
+                lp.WaitForExit();
+            }
         }
     }
 }

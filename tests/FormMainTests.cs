@@ -86,6 +86,56 @@ namespace DordeTor.Tests
             }
         }
 
+        // 清空 cups-pdf 的输出文件夹 ~/PDF，运行 print，等它写出的 PDF 完整可读
+        private static PdfDocument PrintedByCups(Action print)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+            Directory.CreateDirectory(folder);
+            foreach (string old in Directory.GetFiles(folder))
+            {
+                File.Delete(old);
+            }
+            print();
+            for (int i = 0; i < 60; i++)
+            {
+                Thread.Sleep(500);
+                string[] pdfs = Directory.GetFiles(folder, "*.pdf");
+                try
+                {
+                    return PdfDocument.Load(pdfs[0]);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            throw new TimeoutException("cups-pdf 没有写出 PDF");
+        }
+
+        [Theory]
+        [InlineData("LabelPrinter", 2)]
+        [InlineData("", 1)]
+        public void PrinterPrintsLabelSizedCopies(string printerName, int copies)
+        {
+            // 空的 printerName 打印到默认打印机 LabelPrinter；它的默认纸张 Letter 不是 A4、A3，所以用标签纸
+            using (PdfDocument pdf = PrintedByCups(() => Assert.True(Print(printerName, "<p>云标 001</p>", "\"copies\":" + copies + ",\"pageWidth\":80,\"pageHeight\":40"))))
+            {
+                Assert.Equal(copies, pdf.PageCount);
+                Assert.InRange(pdf.PageSizes[0].Width, 225f, 228f);
+                Assert.InRange(pdf.PageSizes[0].Height, 112f, 115f);
+            }
+        }
+
+        [Fact]
+        public void RawPrintPdfQueuesFileOnPrinter()
+        {
+            Assert.True(Print(ProjectConfig.ValdalioPrintToPDF, "<p>云标 001</p>", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40"));
+            string file = Path.Combine(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO.pdf");
+            using (PdfDocument pdf = PrintedByCups(() => mForm.RawPrintPDF(file, "LabelPrinter")))
+            {
+                Assert.Equal(1, pdf.PageCount);
+            }
+        }
+
         [Fact]
         public void StartShowsTitleCloudPageAndCsobj()
         {
