@@ -47,6 +47,31 @@ namespace DordeTor.Tests
             return csobj.PrintALabel("{\"action\":\"print\",\"taskId\":7,\"htmlString\":\"" + html + "\",\"printerName\":\"" + printerName + "\"," + fields + "}");
         }
 
+        private static string[] FilesSince(string folder, string pattern, DateTime start)
+        {
+            return Array.FindAll(Directory.Exists(folder) ? Directory.GetFiles(folder, pattern) : new string[0], f => File.GetLastWriteTime(f) >= start);
+        }
+
+        // 运行 print，等 cups-pdf 在 ~/PDF 写出的 PDF 完整可读
+        private static PdfDocument PrintedByCups(Action print)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+            DateTime start = DateTime.Now;
+            print();
+            for (int i = 0; i < 60; i++)
+            {
+                Thread.Sleep(500);
+                try
+                {
+                    return PdfDocument.Load(FilesSince(folder, "*.pdf", start)[0]);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            throw new TimeoutException("cups-pdf 没有写出 PDF");
+        }
+
         [Fact]
         public void PdfPrinterSavesPdfOfLabelSize()
         {
@@ -68,12 +93,9 @@ namespace DordeTor.Tests
         [Fact]
         public void ImagePrinterWritesPngOfEachPage()
         {
-            foreach (string old in Directory.GetFiles(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO_*.png"))
-            {
-                File.Delete(old);
-            }
+            DateTime start = DateTime.Now;
             Assert.True(Print(ProjectConfig.ValdalioPrintToImage, "<p style='page-break-after:always'>1</p><p>2</p>", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40"));
-            string[] pngs = Directory.GetFiles(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO_*.png");
+            string[] pngs = FilesSince(ProjectConfig.PATH_VALDALIO_IMG_DESKTOP, "VALDALIO_*.png", start);
             Assert.Equal(2, pngs.Length);
             foreach (string png in pngs)
             {
@@ -84,31 +106,6 @@ namespace DordeTor.Tests
                     Assert.InRange(image.Height, 955, 965);
                 }
             }
-        }
-
-        // 清空 cups-pdf 的输出文件夹 ~/PDF，运行 print，等它写出的 PDF 完整可读
-        private static PdfDocument PrintedByCups(Action print)
-        {
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-            Directory.CreateDirectory(folder);
-            foreach (string old in Directory.GetFiles(folder))
-            {
-                File.Delete(old);
-            }
-            print();
-            for (int i = 0; i < 60; i++)
-            {
-                Thread.Sleep(500);
-                string[] pdfs = Directory.GetFiles(folder, "*.pdf");
-                try
-                {
-                    return PdfDocument.Load(pdfs[0]);
-                }
-                catch (Exception)
-                {
-                }
-            }
-            throw new TimeoutException("cups-pdf 没有写出 PDF");
         }
 
         [Theory]
