@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 
 namespace PdfiumViewer
 {
-    public enum PdfPrintMode { CutMargin, ShrinkToMargin }
+    public enum PdfPrintMode { ShrinkToMargin }
 
     public class PdfDocument : IDisposable
     {

@@ -10,10 +10,10 @@ using System.Threading.Tasks;
 namespace Microsoft.Web.WebView2.Core
 {
     public enum CoreWebView2PrintMediaSize { Default, Custom }
-    public enum CoreWebView2PrintCollation { Default, Collated, Uncollated }
-    public enum CoreWebView2PrintColorMode { Default, Color, Grayscale }
-    public enum CoreWebView2PrintDuplex { Default, OneSided, TwoSidedLongEdge, TwoSidedShortEdge }
-    public enum CoreWebView2PrintStatus { Succeeded, PrinterUnavailable, OtherError }
+    public enum CoreWebView2PrintCollation { Default }
+    public enum CoreWebView2PrintColorMode { Default }
+    public enum CoreWebView2PrintDuplex { Default }
+    public enum CoreWebView2PrintStatus { Succeeded, PrinterUnavailable }
 
     public class CoreWebView2InitializationCompletedEventArgs : EventArgs
     {
@@ -135,7 +135,7 @@ namespace Microsoft.Web.WebView2.Core
 
         public Task<CoreWebView2PrintStatus> PrintAsync(CoreWebView2PrintSettings printSettings)
         {
-            throw new NotSupportedException("打印在下一步加入");
+            throw new NotSupportedException("替身不支持 PrintAsync：只有 PrintToPrinter 调用它，没有任务用到");
         }
     }
 }
