@@ -12,7 +12,7 @@ namespace DordeTor
 
         public static string getUrl()
         {
-            return ConfigurationManager.AppSettings["url"] ?? "http://www.labelhost.example:7080/UI/project/aprint/html/login/dl.html";
+            return ConfigurationManager.AppSettings["url"] ?? "https://www.labelhost.example:7080/UI/project/aprint/html/login/dl.html";
         }
     }
 }

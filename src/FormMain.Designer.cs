@@ -49,7 +49,7 @@ namespace DordeTor
             this.webView2Cloud.Margin = new System.Windows.Forms.Padding(1);
             this.webView2Cloud.Name = "webView2Cloud";
             this.webView2Cloud.Size = new System.Drawing.Size(1283, 681);
-            this.webView2Cloud.Source = new System.Uri("http://www.labelhost.example:7080/UI/project/aprint/html/login/dl.html", System.UriKind.Absolute);
+            this.webView2Cloud.Source = new System.Uri("https://www.labelhost.example:7080/UI/project/aprint/html/login/dl.html", System.UriKind.Absolute);
             this.webView2Cloud.TabIndex = 0;
             this.webView2Cloud.ZoomFactor = 1D;
             this.webView2Cloud.CoreWebView2InitializationCompleted += new System.EventHandler<Microsoft.Web.WebView2.Core.CoreWebView2InitializationCompletedEventArgs>(this.webView2Cloud_CoreWebView2InitializationCompleted);

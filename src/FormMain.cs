@@ -22,6 +22,7 @@ namespace DordeTor
         private string mTaskId = "0";
         private int mOrientation = 0;
         private bool mPrintCompeleted = false;
+        private bool mPrintSucceeded = false;
         private bool mHasSetCSObj = false;
 
         public FormMain()
@@ -81,15 +82,15 @@ namespace DordeTor
         {
             if (mPrinterName == ProjectConfig.ValdalioPrintToPDF)
             {
-                var rett = await this.PrintToPDF((Microsoft.Web.WebView2.WinForms.WebView2)sender,false);
+                mPrintSucceeded = await this.PrintToPDF((Microsoft.Web.WebView2.WinForms.WebView2)sender,false);
             }
             else if(mPrinterName== ProjectConfig.ValdalioPrintToImage)
             {
-                var rett = await this.PrintToPDF((Microsoft.Web.WebView2.WinForms.WebView2)sender,true);
+                mPrintSucceeded = await this.PrintToPDF((Microsoft.Web.WebView2.WinForms.WebView2)sender,true);
             }
             else
             {
-                var rett = await this.PrintToPDF((Microsoft.Web.WebView2.WinForms.WebView2)sender,true);
+                mPrintSucceeded = await this.PrintToPDF((Microsoft.Web.WebView2.WinForms.WebView2)sender,true);
             }
           
             string strPath = System.IO.Path.Combine(Application.StartupPath, "web_print_preview_" + mTaskId + ".html");
@@ -110,7 +111,7 @@ namespace DordeTor
             mTaskId = root.GetProperty("taskId").GetInt32() + "";
             string html = root.GetProperty("htmlString").GetString();
             mPrinterName = root.GetProperty("printerName").GetString();
-            if (mPrinterName != null && mPrinterName.Trim().Length == 0)
+            if (mPrinterName == null || mPrinterName.Trim().Length == 0)
             {
                 PrintDocument pdoc = new PrintDocument();
 
@@ -153,6 +154,7 @@ namespace DordeTor
             {
                 this.mOrientation = 0;
             }
+            doc.Dispose();
 
 
             mPrinting = true;
@@ -173,7 +175,7 @@ namespace DordeTor
                 times++;
             }
             if(this.mPrintCompeleted)
-                return true;
+                return mPrintSucceeded;
             return false;
         }
 
@@ -238,49 +240,50 @@ namespace DordeTor
                     mPrinting = false;
                     if (!mPrinterName.Equals(ProjectConfig.ValdalioPrintToPDF) & printToPrinter)
                     {
-                        var pd = PdfDocument.Load(strPdfFilePath);
-
-                        if (mPrinterName.Equals(ProjectConfig.ValdalioPrintToImage))
+                        using (var pd = PdfDocument.Load(strPdfFilePath))
                         {
-                            PrintToDesktop(pd);
-                        }
-                        else
-                        {
-                            PrintDocument printDoc = pd.CreatePrintDocument(PdfPrintMode.ShrinkToMargin);
 
-                            printDoc.PrinterSettings.PrinterName = mPrinterName;
-                            printDoc.PrinterSettings.Copies = (Int16)mCopies;
-
-                            if ((printDoc.DefaultPageSettings.PaperSize.PaperName.Equals("A4")
-                             || printDoc.DefaultPageSettings.PaperSize.PaperName.Equals("A3"))
-                             && !mPrinterName.Equals("Microsoft XPS Document Writer"))
+                            if (mPrinterName.Equals(ProjectConfig.ValdalioPrintToImage))
                             {
+                                PrintToDesktop(pd);
                             }
                             else
                             {
-                                if ((mOrientation == 1) || (mOrientation == 3))
-                                {
-                                    PaperSize ps = new PaperSize("云标标签纸", (int)(this.mPageHeight / 25.4 * 100.0), (int)(this.mPageWidth / 25.4 * 100.0));
+                                PrintDocument printDoc = pd.CreatePrintDocument(PdfPrintMode.ShrinkToMargin);
 
-                                    printDoc.DefaultPageSettings.PaperSize = ps;
+                                printDoc.PrinterSettings.PrinterName = mPrinterName;
+                                printDoc.PrinterSettings.Copies = (Int16)mCopies;
+
+                                if ((printDoc.DefaultPageSettings.PaperSize.PaperName.Equals("A4")
+                                 || printDoc.DefaultPageSettings.PaperSize.PaperName.Equals("A3"))
+                                 && !mPrinterName.Equals("Microsoft XPS Document Writer"))
+                                {
                                 }
                                 else
                                 {
-                                    PaperSize ps = new PaperSize("云标标签纸", (int)(this.mPageWidth / 25.4 * 100.0), (int)(this.mPageHeight / 25.4 * 100.0));
+                                    if ((mOrientation == 1) || (mOrientation == 3))
+                                    {
+                                        PaperSize ps = new PaperSize("云标标签纸", (int)(this.mPageHeight / 25.4 * 100.0), (int)(this.mPageWidth / 25.4 * 100.0));
 
-                                    printDoc.DefaultPageSettings.PaperSize = ps;
+                                        printDoc.DefaultPageSettings.PaperSize = ps;
+                                    }
+                                    else
+                                    {
+                                        PaperSize ps = new PaperSize("云标标签纸", (int)(this.mPageWidth / 25.4 * 100.0), (int)(this.mPageHeight / 25.4 * 100.0));
+
+                                        printDoc.DefaultPageSettings.PaperSize = ps;
+                                    }
                                 }
+
+                                printDoc.PrintController = new StandardPrintController();
+                                printDoc.PrinterSettings.PrintFileName = "144";
+                                printDoc.Print();
+
+                                pd.Dispose();
+
+                                printDoc = null;
+
                             }
-
-                            printDoc.PrintController = new StandardPrintController();
-                            printDoc.PrinterSettings.PrintFileName = "144";
-                            printDoc.Print();
-
-                            pd.Dispose();
-
-                            printDoc = null;
-                            pd = null;
-
                         }
                     }
 
@@ -305,6 +308,7 @@ namespace DordeTor
             }
             }catch(Exception ex)
             {
+                Log.Error(ex.Message);
                 FormEnv fEnv = new FormEnv();
                 fEnv.ShowDialog();
             }
@@ -443,7 +447,7 @@ namespace DordeTor
             {
                 printSettings.MediaSize = CoreWebView2PrintMediaSize.Custom;
 
-                if (mOrientation == 1)
+                if ((mOrientation == 1) || (mOrientation == 3))
                 {
                     //四边形:横放,
                     printSettings.PageHeight = (double)(this.mPageWidth / 25.4f);

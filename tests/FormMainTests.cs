@@ -4,7 +4,9 @@ using PdfiumViewer;
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -75,9 +77,9 @@ namespace DordeTor.Tests
         [Fact]
         public void PdfPrinterSavesPdfOfLabelSize()
         {
-            // 依次：数字；横放（orientation 1）宽高互换；字符串且缺 orientation 与数字、orientation 0 相同
-            string[] fields = { "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":0", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":1", "\"copies\":\"1\",\"pageWidth\":\"80\",\"pageHeight\":\"40\"" };
-            SizeF[] sizes = { new SizeF(226.8f, 113.4f), new SizeF(113.4f, 226.8f), new SizeF(226.8f, 113.4f) };
+            // 依次：数字；横放（orientation 1、3）宽高互换；字符串且缺 orientation 与数字、orientation 0 相同
+            string[] fields = { "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":0", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":1", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40,\"orientation\":3", "\"copies\":\"1\",\"pageWidth\":\"80\",\"pageHeight\":\"40\"" };
+            SizeF[] sizes = { new SizeF(226.8f, 113.4f), new SizeF(113.4f, 226.8f), new SizeF(113.4f, 226.8f), new SizeF(226.8f, 113.4f) };
             for (int i = 0; i < fields.Length; i++)
             {
                 Assert.True(Print(ProjectConfig.ValdalioPrintToPDF, "<p>云标 001</p>", fields[i]));
@@ -120,6 +122,18 @@ namespace DordeTor.Tests
                 Assert.InRange(pdf.PageSizes[0].Width, 225f, 228f);
                 Assert.InRange(pdf.PageSizes[0].Height, 112f, 115f);
             }
+        }
+
+        [Fact]
+        public async Task PrinterFailureIsNotReportedAsPrinted()
+        {
+            // 打印机不存在：用户关掉出错提示框后，网页得到 false
+            FormMain form = StartedForm();
+            Task<bool> printing = Task.Run(() => Print("NoSuchPrinter", "<p>云标 001</p>", "\"copies\":1,\"pageWidth\":80,\"pageHeight\":40"));
+            Form shown = null;
+            Assert.True(SpinWait.SpinUntil(() => (shown = (Form)form.Invoke(new Func<Form>(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form)))) != null, 20000));
+            form.Invoke(new MethodInvoker(shown.Close));
+            Assert.False(await printing);
         }
 
         [Fact]
