@@ -232,7 +232,6 @@ namespace DordeTor
                 }
                 printSettings.Copies = mCopies;
 
-                DateTime startTime = DateTime.Now;
                 bool isSuccess = await wvPrintPreview.CoreWebView2.PrintToPdfAsync(strPdfFilePath, printSettings);
                 if (isSuccess)
                 {
@@ -278,11 +277,6 @@ namespace DordeTor
                                 printDoc.PrintController = new StandardPrintController();
                                 printDoc.PrinterSettings.PrintFileName = "144";
                                 printDoc.Print();
-
-                                pd.Dispose();
-
-                                printDoc = null;
-
                             }
                         }
                     }
@@ -333,7 +327,7 @@ namespace DordeTor
             psi.Verb = "PrintTo";
             psi.CreateNoWindow = true;
             psi.WindowStyle = ProcessWindowStyle.Hidden;
-            psi.Arguments = "\"" + printerName + "\""; ;
+            psi.Arguments = "\"" + printerName + "\"";
             psi.FileName = pdfFileName;
             myproc.StartInfo = psi;
             myproc.Start();
@@ -437,9 +431,7 @@ namespace DordeTor
         /// <returns></returns>
         private CoreWebView2PrintSettings GetSelectedPrinterPrintSettings(Microsoft.Web.WebView2.WinForms.WebView2 wvPrintPreview, string printerName, bool customPaperSize)
         {
-            CoreWebView2PrintSettings printSettings = null;
-
-            printSettings = wvPrintPreview.CoreWebView2.Environment.CreatePrintSettings();
+            CoreWebView2PrintSettings printSettings = wvPrintPreview.CoreWebView2.Environment.CreatePrintSettings();
             printSettings.ShouldPrintBackgrounds = false; //网页要打印背景，打印出来颜色异常
             printSettings.ShouldPrintHeaderAndFooter = false;
 
@@ -450,19 +442,18 @@ namespace DordeTor
                 if ((mOrientation == 1) || (mOrientation == 3))
                 {
                     //四边形:横放,
-                    printSettings.PageHeight = (double)(this.mPageWidth / 25.4f);
-                    printSettings.PageWidth = (double)(this.mPageHeight / 25.4f);
+                    printSettings.PageHeight = this.mPageWidth / 25.4f;
+                    printSettings.PageWidth = this.mPageHeight / 25.4f;
                 }
                 else
                 {
-                    printSettings.PageWidth = (double)(this.mPageWidth / 25.4f);
-                    printSettings.PageHeight = (double)(this.mPageHeight / 25.4f);
+                    printSettings.PageWidth = this.mPageWidth / 25.4f;
+                    printSettings.PageHeight = this.mPageHeight / 25.4f;
                 }
             }
             catch (Exception ex)
             {
-                string error_message = ex.Message;
-                Log.Info(error_message);
+                Log.Info(ex.Message);
             }
             printSettings.Collation = CoreWebView2PrintCollation.Default;
             printSettings.ColorMode = CoreWebView2PrintColorMode.Default;
