@@ -406,11 +406,11 @@ namespace DordeTor
                     Log.Error("Printing " + TITLE + " document to printer is failed");
                 }
             }
-            catch (ArgumentException ex)
+            catch (ArgumentException)
             {
                 Log.Error("Invalid settings provided for the specified printer");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Log.Error("Printing " + TITLE + " document already in progress");
             }
